@@ -300,6 +300,16 @@ namespace UIControl
 		}
 
 		/// <summary>
+		/// ResizeVScrollBar does nothing while the control is not shown, so a size set before the
+		/// form shows takes effect here.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			ResizeVScrollBar();
+		}
+
+		/// <summary>
 		/// The paint order sets the z-order. Text and backgrounds go first, then the translucent
 		/// selection and cursor on top, and the outline last so nothing covers the border.
 		/// </summary>
@@ -1251,14 +1261,14 @@ namespace UIControl
 									SetCaretPos(rect.X,rect.Y);
 									ShowCaretEx(this.Handle);
 
-									// A right click also places the cursor, so the menu actions
-									// insert at the clicked byte.
-									ShowRightMouseMeun(e,pt);
-
 									m_HexMousePos.iPos = ndatacolumn + ndatarow * (int)m_HexEdit.HeadShowBit;
 									m_HexMousePos.iArea = 2;
 									m_HexMousePos.bLeftPos = false;
 									m_HexMousePos.bRightPos = false;
+
+									// A right click also places the cursor first, so the menu actions
+									// insert at the clicked byte.
+									ShowRightMouseMeun(e,pt);
 
 									return;
 								}
@@ -1331,12 +1341,12 @@ namespace UIControl
 									SetCaretPos(rect.X,rect.Y);
 									ShowCaretEx(this.Handle);
 
-									ShowRightMouseMeun(e,pt);
-
 									m_HexMousePos.iPos = ndatacolumn + ndatarow * (int)m_HexEdit.HeadShowBit;
 									m_HexMousePos.iArea = 1; 
 									m_HexMousePos.bLeftPos = (itemp==0);
 									m_HexMousePos.bRightPos = (itemp==1);
+
+									ShowRightMouseMeun(e,pt);
 							
 									return;
 								}
