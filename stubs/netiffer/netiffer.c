@@ -227,7 +227,8 @@ static void *sniffer_thread(void *arg)
             continue;
         ssize_t len = recvfrom(n->fd, buf, sizeof buf, 0, (struct sockaddr *)&sll, &size);
         /* loopback hands every packet over twice: once going out, once coming in */
-        if (len <= 0 || (sll.sll_pkttype == PACKET_OUTGOING && sll.sll_ifindex == n->lo_index))
+        if (len <= 0 || sll.sll_protocol != htons(ETH_P_IP)
+            || (sll.sll_pkttype == PACKET_OUTGOING && sll.sll_ifindex == n->lo_index))
             continue;
         record_packet(n, buf, (int)len);
     }
@@ -324,10 +325,11 @@ static int open_socket(NETIFFER *n, const char *param)
         return fd;
     }
 
-    struct sockaddr_ll sll = { .sll_family = AF_PACKET, .sll_protocol = htons(ETH_P_IP) };
+    /* every protocol, since the sockets of one protocol don't see the packets this host sends */
+    struct sockaddr_ll sll = { .sll_family = AF_PACKET, .sll_protocol = htons(ETH_P_ALL) };
     if (param && *param && (sll.sll_ifindex = (int)if_nametoindex(param)) == 0)
         return -ENODEV;
-    if ((fd = socket(AF_PACKET, SOCK_DGRAM, htons(ETH_P_IP))) < 0)
+    if ((fd = socket(AF_PACKET, SOCK_DGRAM, htons(ETH_P_ALL))) < 0)
         return -errno;
     if (bind(fd, (struct sockaddr *)&sll, sizeof sll) < 0) {
         int e = errno;
