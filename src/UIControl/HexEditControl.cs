@@ -97,6 +97,8 @@ namespace UIControl
 			// rows than fit.
 			m_VScrollBar.Minimum = m_VScrollBar.Maximum = 0;
 			m_VScrollBar.ValueChanged += new EventHandler(m_VScrollBar_ValueChanged);			
+			// Under Mono a click on the bar keeps the focus there, so its typed characters are handed on.
+			m_VScrollBar.KeyPress += delegate(object sender, KeyPressEventArgs e) { OnKeyPress(e); };
 			this.Controls.Add(m_VScrollBar);
 
 

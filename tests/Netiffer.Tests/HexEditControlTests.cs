@@ -94,6 +94,17 @@ namespace Netiffer.Tests
             }
         }
 
+        // Under Mono a click on the scroll bar leaves the keyboard focus there, so typed characters reach its KeyPress
+        [Fact]
+        public void CharactersTypedWhileTheScrollBarHasTheFocus_EditTheCharacterColumn()
+        {
+            TestHexEdit hex = new TestHexEdit(HexEdit.HeadBit.Bit16, HexEdit.EncodingType.ANSI, "ABC");
+            hex.ClickAt(1, true);
+            MethodInfo onKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+            onKeyPress.Invoke(hex.Controls.OfType<VScrollBar>().Single(), new object[] { new KeyPressEventArgs('z') });
+            Assert.Equal("AzC", hex.HexEditData);
+        }
+
         [Theory]
         [InlineData(HexEdit.EncodingType.ANSI)]
         [InlineData(HexEdit.EncodingType.Unicode)]
