@@ -309,12 +309,13 @@ namespace Netiffer
         }
 
         /// <summary>
-        /// Resets the record indices in the native object; the cached _netinfo is left as it is.
+        /// Resets the record indices in the native object and invalidates the cached _netinfo.
         /// </summary>
         public static void ClearNetRecord()
         {
             if (hNetiffer != IntPtr.Zero)
                 _Netiffer_GetType(hNetiffer, SNIFFER_RESETITEMIDX, IntPtr.Zero);
+            _netinfo.lIndex = -1;	// Invalid
         }
 
         //

@@ -70,7 +70,6 @@ namespace Netiffer {
         private void mnuClear_Click(object sender, EventArgs e)
         {
             NetifferDll.ClearNetRecord();
-            NetifferDll._netinfo.lIndex = -1;
             ShowRecords(-1);
         }
 

@@ -186,13 +186,12 @@ namespace Netiffer.Tests
                 Assert.True(NetifferDll.GetNetRecordInfo(0, -1));
 
                 NetifferDll.ClearNetRecord();
-                NetifferDll._netinfo.lIndex = -1;
                 Assert.Equal(0, Records());
-                Capture.Send(sender, receiver, "new");
+                Capture.Send(sender, receiver, "newer");
                 Assert.True(Capture.WaitFor(() => Records() == 1));
                 Assert.True(NetifferDll.GetNetRecordInfo(0, -1));
                 Assert.Equal(0, NetifferDll._netinfo.lIndex);
-                Assert.Equal("new", Data(NetifferDll._netinfo));
+                Assert.Equal("newer", Data(NetifferDll._netinfo));
             }
         }
 
