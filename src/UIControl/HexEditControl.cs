@@ -1709,8 +1709,8 @@ namespace UIControl
 				string sPath = fileDialog.FileName;
 				byte_data = ReadHexDataFromFile(sPath);
 
-				// File bytes are widened one to one into chars and then encoded with the current
-				// DataType. In Unicode mode this doubles the size.
+				// File bytes are read as ANSI text (a byte a char, a GB2312 pair one character) and
+				// then encoded with the current DataType, so in Unicode mode a single byte takes two.
 				string sstr = ConvertByteToStirng(byte_data,UIControl.HexEdit.EncodingType.ANSI);
 
 				byte[] byte_DD = ConvertStringToByte(sstr,m_HexEdit.DataType);
@@ -1836,10 +1836,10 @@ namespace UIControl
 
 				for(int nPos=0 ; nPos< cBuf.Length ; nPos++ )
 				{
-					// GB2312 Chinese characters take 2 bytes and all others 1. This first pass
-					// sizes the array exactly.
-					if(IsChineseChar(cBuf[nPos]))
-						iNumber += 2;
+					// Characters above 255 take their GB2312 bytes, 2 for a Chinese character, and
+					// all others 1. This first pass sizes the array exactly.
+					if(cBuf[nPos] > 0xff)
+						iNumber += ConvertChineseToByte(cBuf[nPos],dt).Length;
 					else
 						iNumber += 1;
 				}
@@ -1849,13 +1849,13 @@ namespace UIControl
 				int nPos2 = 0;
 				for( ; nPos1 < cBuf.Length ; nPos1++ )
 				{
-					if(IsChineseChar(cBuf[nPos1]))
+					if(cBuf[nPos1] > 0xff)
 					{
-						// Stores the UTF-16 code unit high byte first. This is not a GB2312
-						// encoding.
-						bt[nPos2] = (byte)((cBuf[nPos1] >> 8) & 0xff);
-						nPos2++;
-						bt[nPos2] = (byte)(cBuf[nPos1]);
+						// GB2312, which ConvertByteToStirng reads back. A character it lacks
+						// becomes '?'.
+						byte[] bc = ConvertChineseToByte(cBuf[nPos1],dt);
+						bc.CopyTo(bt,nPos2);
+						nPos2 += bc.Length - 1;
 					}
 					else
 						bt[nPos2] = System.Convert.ToByte(cBuf[nPos1]);
@@ -1877,11 +1877,26 @@ namespace UIControl
 		{
 			if(dt == UIControl.HexEdit.EncodingType.ANSI)
 			{
-				char[] cBuf = new char[bData.Length];
-				// Each byte becomes one char with the same code (0..255).
-				System.Array.Copy(bData,cBuf,bData.Length);
+				System.Text.StringBuilder sb = new System.Text.StringBuilder(bData.Length);
+				for(int nPos=0 ; nPos < bData.Length ; nPos++)
+				{
+					char c = (char)bData[nPos];
+					// A GB2312 pair (both bytes 0xA1..0xFE) that stands for a character above 255
+					// is read back as that character. Every other byte becomes the char with the
+					// same code (0..255).
+					if(nPos + 1 < bData.Length && c >= 0xa1 && c <= 0xfe && bData[nPos+1] >= 0xa1 && bData[nPos+1] <= 0xfe)
+					{
+						string str = System.Text.Encoding.GetEncoding("GB2312").GetString(bData,nPos,2);
+						if(str.Length == 1 && str[0] > 0xff)
+						{
+							c = str[0];
+							nPos++;
+						}
+					}
+					sb.Append(c);
+				}
 
-				return new string(cBuf);
+				return sb.ToString();
 			}
 			else if(dt == UIControl.HexEdit.EncodingType.Unicode)
 			{

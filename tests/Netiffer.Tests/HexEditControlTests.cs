@@ -126,6 +126,16 @@ namespace Netiffer.Tests
             Assert.Equal("azC", hex.HexEditData);
         }
 
+        // ANSI holds a Chinese character and other characters above 255 as their GB2312 bytes
+        [Fact]
+        public void AnsiCharactersAbove255_KeepTheirTextWhenAnotherByteIsEdited()
+        {
+            TestHexEdit hex = new TestHexEdit(HexEdit.HeadBit.Bit16, HexEdit.EncodingType.ANSI, "中“x”");
+            hex.ClickAt(4);
+            hex.Press(Keys.D7, Keys.D9);
+            Assert.Equal("中“y”", hex.HexEditData);
+        }
+
         [Fact]
         public void InsertAString_OnlyWhenItsLengthMatches()
         {
