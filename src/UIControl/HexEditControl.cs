@@ -298,6 +298,7 @@ namespace UIControl
 		#region event implementation area
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			ResizeVScrollBar();
 		}
 
@@ -1085,13 +1086,14 @@ namespace UIControl
 						}
 
 					
-						// Typing the last nibble of a row moves the caret to the next row. The
-						// scroll range is extended here so that row can be scrolled into view.
+						// Typing the last nibble of a row moves the caret to the next row. When that
+						// row falls below the view, the scroll range is extended to reach it and the
+						// view scrolls one row.
 						if(m_HexMousePos.bRightPos == true 
 							&& m_HexMousePos.iPos % (int)m_HexEdit.HeadShowBit == (int)m_HexEdit.HeadShowBit-1)
 						{
 							Rectangle r  = CalcEditRectangle();
-							int imaxshowrow = GetMaxDataRow()+1;
+							int imaxshowrow = m_HexMousePos.iPos / (int)m_HexEdit.HeadShowBit + 2 - m_VScrollBarPos;
 							int ioldy = r.Y;
 							if(m_HexEdit.IsShowHeadColumn)
 								ioldy += m_HexEdit.HeadHeight;
@@ -1099,7 +1101,7 @@ namespace UIControl
 							if(imaxshowrow * _Font.Height > (r.Height - ioldy) )
 							{
 								m_VScrollBar.Enabled = true;
-								m_VScrollBar.Maximum += 1;
+								m_VScrollBar.Maximum = Math.Max(m_VScrollBar.Maximum,m_VScrollBarPos + 1);
 								m_VScrollBar.Value = m_VScrollBarPos = m_VScrollBarPos + 1;
 							}
 						}
@@ -1242,6 +1244,8 @@ namespace UIControl
 					{
 						//创建插入符
 						OnCreateCaret();
+
+						m_HexMousePos.iCountSelected = 0;
 
 						byte []data = GetHexEditDataBytes();
 						rect.Height = _Font.Height;
@@ -1567,7 +1571,7 @@ namespace UIControl
 			int ipointx = GetHexDataPosition(icolumn,(int)fFontWidthSize.Width);
 
 			//重新定位 frm
-			frm.Location = new Point(ipointx,irow * _Font.Height  );
+			frm.Location = this.PointToScreen(new Point(ipointx,irow * _Font.Height  ));
 
 			//增加子控件
 			Label lb = new Label();lb.Text="插入string的长度: ";
@@ -1653,6 +1657,7 @@ namespace UIControl
 				else
 					System.Windows.Forms.MessageBox.Show(	"要插入的数据长度与实际数据的数据内容的长度不相等！"  );
 			}
+			frm.Dispose();
 			CreateNewCaret();
 		}
 
@@ -2553,7 +2558,8 @@ namespace UIControl
 						if(m_HexEdit.IsShowHeadColumn)
 							ioldy += m_HexEdit.HeadHeight;
 
-						int ioldx = r.X + GetHexDataPosition(icolumn,(int)fontsize.Width);
+						int ioldx = r.X + ((m_HexMousePos.iArea == 2) ? GetHexCharPosition(icolumn,(int)fontsize.Width,GetHexCharFontSize())
+							: GetHexDataPosition(icolumn,(int)fontsize.Width));
 						if(m_HexEdit.IsShowAddressColumn)
 							ioldx += m_HexEdit.AddressWidth;
 
