@@ -1528,7 +1528,7 @@ namespace UIControl
 				if(m_HexMousePos.iPos % (int)m_HexEdit.HeadShowBit == (int)m_HexEdit.HeadShowBit-1)
 				{
 					Rectangle r  = CalcEditRectangle();
-					int imaxshowrow = GetMaxDataRow()+1;
+					int imaxshowrow = m_HexMousePos.iPos / (int)m_HexEdit.HeadShowBit + 2 - m_VScrollBarPos;
 					int ioldy = r.Y;
 					if(m_HexEdit.IsShowHeadColumn)
 						ioldy += m_HexEdit.HeadHeight;
@@ -1536,7 +1536,7 @@ namespace UIControl
 					if(imaxshowrow * _Font.Height > (r.Height - ioldy) )
 					{
 						m_VScrollBar.Enabled = true;
-						m_VScrollBar.Maximum += 1;
+						m_VScrollBar.Maximum = Math.Max(m_VScrollBar.Maximum,m_VScrollBarPos + 1);
 						m_VScrollBar.Value = m_VScrollBarPos = m_VScrollBarPos + 1;
 					}
 				}
