@@ -16,9 +16,9 @@ namespace Netiffer {
             Application.SetCompatibleTextRenderingDefault(false);
 
             // 현재 로그인 계정의 권한 확인 (관리자모드?)
-            WindowsIdentity graphicIdentity = WindowsIdentity.GetCurrent();
-            WindowsPrincipal graphicPrincipal = new WindowsPrincipal(graphicIdentity);
-            bAdministrator = graphicPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
+            WindowsIdentity identity = WindowsIdentity.GetCurrent();
+            WindowsPrincipal principal = new WindowsPrincipal(identity);
+            bAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
 
             // A non-elevated run relaunches itself through the shell's "runas" verb and then
             // returns, so only the elevated copy shows the form.
