@@ -95,13 +95,13 @@ namespace Netiffer
         /// between a method code (negative) and a record index.
         /// </summary>
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_Items")]
-        static extern Int32 _Netiffer_GetType(IntPtr hNetiffer, Int32 iMethod, IntPtr aaa);
+        static extern Int32 _Netiffer_ItemsMethod(IntPtr hNetiffer, Int32 iMethod, IntPtr lParams);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_Items")]
         static extern Int32 _Netiffer_GetItem(IntPtr hNetiffer, Int32 index, ref TNETINFO info);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_Items")]
-        static extern IntPtr _Netiffer_ProcName(IntPtr hNetiffer, Int32 index, Int32 bbb);
+        static extern IntPtr _Netiffer_ItemPointer(IntPtr hNetiffer, Int32 index, Int32 bProcessName);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_Items_Filter")]
         static extern Int32 _Netiffer_FilterItem(IntPtr hNetiffer, Int32 iFilterKey, Int32 index);
@@ -123,10 +123,10 @@ namespace Netiffer
         public static extern Int32 Netiffer_SaveAs(IntPtr hNetiffer, String filename);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_PlugIn")]
-        static extern Int32 _PlugIn_Manager0(Int32 iMethod, String aaa);
+        static extern Int32 _PlugIn_Manager0(Int32 iMethod, String param);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_PlugIn")]
-        static extern IntPtr _PlugIn_GetLoaded(Int32 iMethod, Int32 aaa);
+        static extern IntPtr _PlugIn_GetLoaded(Int32 iMethod, Int32 lParams);
 
         [DllImport(NETIFFER_DLLNAME, EntryPoint = "Netiffer_PlugIn")]
         static extern Int32 _PlugIn_Manager1(Int32 iMethod, IntPtr lParams);
@@ -142,7 +142,7 @@ namespace Netiffer
             {
                 if (hNetiffer != IntPtr.Zero)
                 {
-                    Int32 typeOfNetiffer = _Netiffer_GetType(hNetiffer, NETIFFER_GETTYPE, IntPtr.Zero);
+                    Int32 typeOfNetiffer = _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETTYPE, IntPtr.Zero);
                     if (typeOfNetiffer != iNetifferType)
                         DeleteNetiffer();
                 }
@@ -190,7 +190,7 @@ namespace Netiffer
             Int32 iType = -1;
 
             if (hNetiffer != IntPtr.Zero)
-                iType = _Netiffer_GetType(hNetiffer, NETIFFER_GETTYPE, IntPtr.Zero);
+                iType = _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETTYPE, IntPtr.Zero);
 
             return iType;
         }
@@ -203,7 +203,7 @@ namespace Netiffer
             if (hNetiffer == IntPtr.Zero)
                 return 0;
 
-            return _Netiffer_GetType(hNetiffer, NETIFFER_GETMAXIDX, IntPtr.Zero);
+            return _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETMAXIDX, IntPtr.Zero);
         }
 
         public static Int32 GetRecordMinIndex()
@@ -211,7 +211,7 @@ namespace Netiffer
             if (hNetiffer == IntPtr.Zero)
                 return 0;
 
-            return _Netiffer_GetType(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
+            return _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
         }
 
         public static Int32 GetFilterRecords(Int32 iFilterKey)
@@ -235,7 +235,7 @@ namespace Netiffer
             if (iFilterKey != -1)
                 iDxRow = _Netiffer_FilterItem(hNetiffer, iFilterKey, idxRow);
             else
-                iDxRow = idxRow + _Netiffer_GetType(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
+                iDxRow = idxRow + _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
 
             if (iDxRow == -1)
                 return false;
@@ -265,7 +265,7 @@ namespace Netiffer
             if (iFilterKey != -1)
                 iDxRow = _Netiffer_FilterItem(hNetiffer, iFilterKey, idxRow);
             else
-                iDxRow = idxRow + _Netiffer_GetType(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
+                iDxRow = idxRow + _Netiffer_ItemsMethod(hNetiffer, NETIFFER_GETMINIDX, IntPtr.Zero);
 
             if (iDxRow == -1)
                 return false;
@@ -286,7 +286,7 @@ namespace Netiffer
             if ((hNetiffer == IntPtr.Zero) || (dataLen <= 0))
                 return null;
 
-            IntPtr hMem = _Netiffer_ProcName(hNetiffer, lIndex, 0);
+            IntPtr hMem = _Netiffer_ItemPointer(hNetiffer, lIndex, 0);
             if (hMem == IntPtr.Zero)
                 return null;
 
@@ -301,7 +301,7 @@ namespace Netiffer
                 return String.Empty;
 
             // The same entry point with 1 returns an ANSI process name instead of packet data.
-            IntPtr hMem = _Netiffer_ProcName(hNetiffer, lIndex, 1);
+            IntPtr hMem = _Netiffer_ItemPointer(hNetiffer, lIndex, 1);
             if (hMem != IntPtr.Zero)
                 return Marshal.PtrToStringAnsi(hMem);
 
@@ -314,7 +314,7 @@ namespace Netiffer
         public static void ClearNetRecord()
         {
             if (hNetiffer != IntPtr.Zero)
-                _Netiffer_GetType(hNetiffer, SNIFFER_RESETITEMIDX, IntPtr.Zero);
+                _Netiffer_ItemsMethod(hNetiffer, SNIFFER_RESETITEMIDX, IntPtr.Zero);
             _netinfo.lIndex = -1;	// Invalid
         }
 
