@@ -769,8 +769,8 @@ namespace UIControl
 						rect.Width = r.Width - m_VScrollBarWidth;	//绘制区域的宽度
 						rect.Height = _Font.Height ;				//行高!!!
 					
-						Brush m_BrushAddSelect = new SolidBrush(Color.FromArgb(60,m_HexEdit.BorderBGColor));		//select color brush
-						e.Graphics.FillRectangle(m_BrushAddSelect,rect);
+						Brush brushAddSelect = new SolidBrush(Color.FromArgb(60,m_HexEdit.BorderBGColor));		//select color brush
+						e.Graphics.FillRectangle(brushAddSelect,rect);
 
 						e.Graphics.DrawRectangle(new Pen(m_HexEdit.BorderLineColor,1),rect);
 					}
@@ -822,8 +822,8 @@ namespace UIControl
 				i_seleted_column = -1;
 			}
 			//绘制 数据栏部分的 选择框
-			Brush m_BrushSelect = new SolidBrush(Color.FromArgb(80,m_HexEdit.BorderBGColor));
-			Pen m_PenSelect = new Pen(Color.FromArgb(20,205,196),1);
+			Brush brushSelect = new SolidBrush(Color.FromArgb(80,m_HexEdit.BorderBGColor));
+			Pen penSelect = new Pen(Color.FromArgb(20,205,196),1);
 			
 			Point []pts ;
 			// A selection within one row is a rectangle (4 points). One that crosses rows is an
@@ -873,25 +873,25 @@ namespace UIControl
 					pts [itempi].Y = r.Height + ioldy; 
 			}
 
-			e.Graphics.FillPolygon(m_BrushSelect,pts);
-			e.Graphics.DrawPolygon(m_PenSelect,pts);
+			e.Graphics.FillPolygon(brushSelect,pts);
+			e.Graphics.DrawPolygon(penSelect,pts);
 
 
 			//绘制 字符串部分的 选择框
-			int ioffer = GetHexCharFontSize();
+			int icharwidth = GetHexCharFontSize();
 
 			// The character column uses the same outline with per-char widths, placed after the
 			// hex area.
-			pts [0].X = ioldx + GetHexCharPosition(i_column,(int)fontSize.Width,ioffer);
+			pts [0].X = ioldx + GetHexCharPosition(i_column,(int)fontSize.Width,icharwidth);
 			pts [0].Y = ioldy + (i_row - m_VScrollBarPos) * _Font.Height;
 
 			if(i_seleted_row>i_row)
 			{
-				pts [1].X = ioldx + GetHexCharPosition(-1,(int)fontSize.Width,ioffer);
+				pts [1].X = ioldx + GetHexCharPosition(-1,(int)fontSize.Width,icharwidth);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
 				pts [2].Y = pts[1].Y + (i_seleted_row - i_row) * _Font.Height;
-				pts [3].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,ioffer);
+				pts [3].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,icharwidth);
 				pts [3].Y = pts[2].Y;
 				pts [4].X = pts[3].X;
 				pts [4].Y = pts[3].Y + (_Font.Height);
@@ -904,7 +904,7 @@ namespace UIControl
 			}
 			else
 			{
-				pts [1].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,ioffer);
+				pts [1].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,icharwidth);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
 				pts [2].Y = pts[1].Y + (_Font.Height);
@@ -912,16 +912,16 @@ namespace UIControl
 				pts [3].Y = pts[2].Y;
 			}
 
-			for(int iasf=0;iasf<pts.Length; iasf++)
+			for(int ipoint=0;ipoint<pts.Length; ipoint++)
 			{
-				if( pts [iasf].Y < ioldy )
-					pts [iasf].Y = ioldy;
-				if( pts [iasf].Y > r.Height + ioldy )
-					pts [iasf].Y = r.Height + ioldy; 
+				if( pts [ipoint].Y < ioldy )
+					pts [ipoint].Y = ioldy;
+				if( pts [ipoint].Y > r.Height + ioldy )
+					pts [ipoint].Y = r.Height + ioldy; 
 			}
 
-			e.Graphics.FillPolygon(m_BrushSelect,pts);
-			e.Graphics.DrawPolygon(m_PenSelect,pts);
+			e.Graphics.FillPolygon(brushSelect,pts);
+			e.Graphics.DrawPolygon(penSelect,pts);
 		}
 
 		/// <summary>
@@ -963,8 +963,8 @@ namespace UIControl
 				rect.X = ioldx + GetHexDataPosition(i_column,(int)fontSize.Width);
 				rect.Width = (int)fontSize.Width;
 
-				Brush m_BrushSelect = new SolidBrush(Color.FromArgb(80,143,199,143));
-				e.Graphics.FillRectangle(m_BrushSelect,rect);
+				Brush brushSelect = new SolidBrush(Color.FromArgb(80,143,199,143));
+				e.Graphics.FillRectangle(brushSelect,rect);
 
 				e.Graphics.DrawRectangle(new Pen(Color.FromArgb(20,205,196),1),rect);
 			}
@@ -974,13 +974,13 @@ namespace UIControl
 				if(m_HexEdit.IsReadOnly || m_HexMousePos.iArea == 1)
 				{
 					SizeF fSize = new SizeF();
-					int ioffer = GetHexCharFontSize(out fSize);
+					int icharwidth = GetHexCharFontSize(out fSize);
 
-					rect.X = ioldx + GetHexCharPosition(i_column,(int)fontSize.Width,ioffer);
-					rect.Width = ioffer + 1;
+					rect.X = ioldx + GetHexCharPosition(i_column,(int)fontSize.Width,icharwidth);
+					rect.Width = icharwidth + 1;
 
-					Brush m_BrushSelect = new SolidBrush(Color.FromArgb(80,143,199,143));
-					e.Graphics.FillRectangle(m_BrushSelect,rect);
+					Brush brushSelect = new SolidBrush(Color.FromArgb(80,143,199,143));
+					e.Graphics.FillRectangle(brushSelect,rect);
 
 					e.Graphics.DrawRectangle(new Pen(Color.FromArgb(20,205,196),1),rect);
 				}
@@ -1220,7 +1220,7 @@ namespace UIControl
 				if(m_HexEdit.IsShowStringColumn == true)
 				{
 					SizeF sizef = new SizeF();
-					int ioffer = GetHexCharFontSize(out sizef);
+					int icharwidth = GetHexCharFontSize(out sizef);
 
 					ioldy = r.Y;
 					if(m_HexEdit.IsShowHeadColumn)
@@ -1249,7 +1249,7 @@ namespace UIControl
 
 						byte []data = GetHexEditDataBytes();
 						rect.Height = _Font.Height;
-						rect.Width = ioffer;
+						rect.Width = icharwidth;
 						for(int ndatarow=m_VScrollBarPos;ndatarow<imaxshowrow;ndatarow++)
 						{
 							ioldx = r.X;
@@ -1279,7 +1279,7 @@ namespace UIControl
 									return;
 								}
 
-								ioldx+= (int)ioffer;
+								ioldx+= icharwidth;
 
 								// Hit testing goes one cell past the data end, so a click just
 								// after the last byte can start appending.
@@ -1718,20 +1718,20 @@ namespace UIControl
 				// then encoded with the current DataType, so in Unicode mode a single byte takes two.
 				string sstr = ConvertByteToStirng(byte_data,UIControl.HexEdit.EncodingType.ANSI);
 
-				byte[] byte_DD = ConvertStringToByte(sstr,m_HexEdit.DataType);
+				byte[] byte_converted = ConvertStringToByte(sstr,m_HexEdit.DataType);
 
 				byte[] byte_olddata = GetHexEditDataBytes();
-				byte[] byte_data_new = new byte[byte_olddata.Length + byte_DD.Length];
+				byte[] byte_data_new = new byte[byte_olddata.Length + byte_converted.Length];
 				if(m_HexMousePos.iPos > byte_olddata.Length)
 				{
 					System.Array.Copy(byte_olddata,0,byte_data_new,0,byte_olddata.Length);
-					System.Array.Copy(byte_DD,0,byte_data_new,byte_olddata.Length,byte_DD.Length);
+					System.Array.Copy(byte_converted,0,byte_data_new,byte_olddata.Length,byte_converted.Length);
 				}
 				else
 				{
 					System.Array.Copy(byte_olddata,0,byte_data_new,0,m_HexMousePos.iPos);
-					System.Array.Copy(byte_DD,0,byte_data_new,m_HexMousePos.iPos,byte_DD.Length);
-					System.Array.Copy(byte_olddata,m_HexMousePos.iPos,byte_data_new,m_HexMousePos.iPos + byte_DD.Length,byte_olddata.Length-m_HexMousePos.iPos);
+					System.Array.Copy(byte_converted,0,byte_data_new,m_HexMousePos.iPos,byte_converted.Length);
+					System.Array.Copy(byte_olddata,m_HexMousePos.iPos,byte_data_new,m_HexMousePos.iPos + byte_converted.Length,byte_olddata.Length-m_HexMousePos.iPos);
 				}
 	
 				SetHexEditData(byte_data_new);
@@ -1807,9 +1807,9 @@ namespace UIControl
 		private bool IsChineseChar(char character)
 		{
 			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"[\u4e00-\u9fa5]");
-			string strTimerange = character.ToString();
+			string strCharacter = character.ToString();
 	
-			return regex.IsMatch(strTimerange);
+			return regex.IsMatch(strCharacter);
 		}
 
 		/// <summary>
@@ -2506,8 +2506,8 @@ namespace UIControl
 					return false;
 			}
 
-			FileStream f_input = new FileStream(path,FileMode.Create);
-			BinaryWriter bw = new BinaryWriter(f_input);
+			FileStream f_output = new FileStream(path,FileMode.Create);
+			BinaryWriter bw = new BinaryWriter(f_output);
 
 			bw.Write(bt,0,bt.Length);
 			bw.Close();
