@@ -92,7 +92,7 @@ namespace UIControl
 			m_VScrollBar.Enabled = false;		
 			// A step of 1 means one scroll step moves exactly one data row. m_VScrollBarPos is
 			// used directly as the first visible row.
-			m_VScrollBar.LargeChange = m_VScrollBar.SmallChange = (1);	
+			m_VScrollBar.LargeChange = m_VScrollBar.SmallChange = 1;	
 			// Minimum and Maximum both 0 keeps the bar inert until ResizeVScrollBar finds more
 			// rows than fit.
 			m_VScrollBar.Minimum = m_VScrollBar.Maximum = 0;
@@ -412,7 +412,7 @@ namespace UIControl
 						ptHeadNumber.X += (int)fFontWidthSize.Width/2;
 						ptHeadNumber.Y += _Font.Height - 4;
 						ptStaff.X = ptHeadNumber.X;
-						ptStaff.Y = ptHeadNumber.Y + (5);
+						ptStaff.Y = ptHeadNumber.Y + 5;
 						e.Graphics.DrawLine(pen,ptHeadNumber,ptStaff);
 							
 						iaddressWidth += (int)fFontWidthSize.Width;
@@ -527,25 +527,22 @@ namespace UIControl
 						{
 							// Each row starts at row * bytes-per-row. With 16 per row, row 3 shows
 							// 0030h.
-							int ixy = (  ( ndatarow ) * 16  );
-							stringaddress = ixy.ToString("X4") + "h";
+							stringaddress = (ndatarow * (int)UIControl.HexEdit.HeadBit.Bit16).ToString("X4") + "h";
 						}
 						else
 						{
-							int ixy = (  ( ndatarow ) * 16  );
-							stringaddress = ixy.ToString("X8") + "h";
+							stringaddress = (ndatarow * (int)UIControl.HexEdit.HeadBit.Bit16).ToString("X8") + "h";
 						}
 					}
 					else
 					{
 						if(m_HexEdit.AddressShowBit == UIControl.HexEdit.AddressBit.Bit4)
 						{
-							int ixy = ((  ndatarow ) * 32  );
-							stringaddress = ixy.ToString("X4") + "h";
+							stringaddress = (ndatarow * (int)UIControl.HexEdit.HeadBit.Bit32).ToString("X4") + "h";
 						}
 						else
 						{
-							stringaddress = ((  ndatarow ) * 32  ).ToString("X8") + "h";
+							stringaddress = (ndatarow * (int)UIControl.HexEdit.HeadBit.Bit32).ToString("X8") + "h";
 						}
 					}
 					e.Graphics.DrawString(stringaddress,_Font,brushAddrFont,ptaddress);
@@ -1174,7 +1171,7 @@ namespace UIControl
 				Rectangle r = CalcEditRectangle();
 				Rectangle rect = new Rectangle();
 				
-				int ioldy = 0,ioldx = 0;;	//保存当前界限位置
+				int ioldy = 0,ioldx = 0;	//保存当前界限位置
 				SizeF fontsize = GetHexDataFontSize();
 				int imaxshowrow = GetMaxDataRow();
 
@@ -2184,7 +2181,7 @@ namespace UIControl
 				GetRowAndColumn(m_HexMousePos.iPos, out i_row , out i_column);
 
 				Point ptCursorpos;
-				ptCursorpos = new Point(Point.Empty.X,Point.Empty.Y);
+				ptCursorpos = new Point();
 
 				Rectangle r  = CalcEditRectangle();
 				int ioldx = r.X;
@@ -2221,8 +2218,7 @@ namespace UIControl
 							if(i_row * (int)m_HexEdit.HeadShowBit + i_column+1 > GetHexEditDataBytes().Length )
 								return;
 
-							int iww = ioldx + GetHexDataPosition(i_column+1,(int)hexDataFontSize.Width);
-							ptCursorpos.X = iww;
+							ptCursorpos.X = ioldx + GetHexDataPosition(i_column+1,(int)hexDataFontSize.Width);
 							ptCursorpos.Y = ioldy + (i_row - m_VScrollBarPos) * _Font.Height ;
 					
 							m_HexMousePos.iPos++;
@@ -2281,8 +2277,7 @@ namespace UIControl
 						if(i_row * (int)m_HexEdit.HeadShowBit + i_column+1 > GetHexEditDataBytes().Length )
 								return;
 
-						int iww = ioldx + GetHexCharPosition(i_column+1,(int)hexDataFontSize.Width,GetHexCharFontSize());
-						ptCursorpos.X = iww;
+						ptCursorpos.X = ioldx + GetHexCharPosition(i_column+1,(int)hexDataFontSize.Width,GetHexCharFontSize());
 						ptCursorpos.Y = ioldy + (i_row - m_VScrollBarPos) * _Font.Height ;
 					
 						m_HexMousePos.iPos++;
@@ -2637,7 +2632,7 @@ namespace UIControl
 			{
 				m_VScrollBar.Enabled = true;
 				
-				m_VScrollBar.Maximum = (((int)(ioldy/_Font.Height)) + 1);			//上限
+				m_VScrollBar.Maximum = ioldy/_Font.Height + 1;			//上限
 			}
 			else
 			{
@@ -2841,7 +2836,7 @@ namespace UIControl
 		/// <summary>
 		/// 每降8次时用以调节一次数据栏的宽度
 		/// </summary>
-		private static int ColumnPer8Padding  = (9) * ColumnWidthPadding;
+		private static int ColumnPer8Padding  = 9 * ColumnWidthPadding;
 
 		/// <summary>
 		/// Cursor and selection state. The left and right nibble flags are used only in area 1.
