@@ -709,7 +709,7 @@ namespace UIControl
 					// characters, including the zero padding.
 					if(m_HexEdit.DataType == UIControl.HexEdit.EncodingType.Unicode)
 					{
-						str = ConvertByteToStirng(by_data,m_HexEdit.DataType);
+						str = ConvertByteToString(by_data,m_HexEdit.DataType);
 					}
 					else
 					{
@@ -805,18 +805,18 @@ namespace UIControl
 			if(m_HexEdit.IsShowHeadColumn)
 				ioldy += m_HexEdit.HeadHeight;
 
-			int i_seleted_row,i_seleted_column;		//位置矩阵
+			int i_selected_row,i_selected_column;		//位置矩阵
 			// Finds the row and column one past the last selected byte. For example, pos 14 with 5
 			// bytes at 16 per row gives row 1, column 3.
 			GetRowAndColumn(m_HexMousePos.iPos + m_HexMousePos.iCountSelected, 
-				out i_seleted_row , out i_seleted_column);	
+				out i_selected_row , out i_selected_column);	
 			
 			// When the selection ends exactly at a row end, the end moves back to the previous
 			// row. Column -1 then makes GetHexDataPosition return the right edge.
-			if(i_seleted_column == 0)
+			if(i_selected_column == 0)
 			{
-				i_seleted_row -- ;
-				i_seleted_column = -1;
+				i_selected_row -- ;
+				i_selected_column = -1;
 			}
 			//绘制 数据栏部分的 选择框
 			Brush brushSelect = new SolidBrush(Color.FromArgb(80,m_HexEdit.BorderBGColor));
@@ -826,18 +826,18 @@ namespace UIControl
 			// A selection within one row is a rectangle (4 points). One that crosses rows is an
 			// 8-point staircase from the start cell to the row end, down to the end cell, and back
 			// to the left edge.
-			pts = new Point[((i_seleted_row>i_row) ? 8 : 4)];
+			pts = new Point[((i_selected_row>i_row) ? 8 : 4)];
 
 			pts [0].X = ioldx + GetHexDataPosition(i_column,(int)fontSize.Width);
 			pts [0].Y = ioldy + (i_row - m_VScrollBarPos) * _Font.Height;
 
-			if(i_seleted_row>i_row)
+			if(i_selected_row>i_row)
 			{
 				pts [1].X = ioldx + GetHexDataPosition(-1,(int)fontSize.Width);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
-				pts [2].Y = pts[1].Y + (i_seleted_row - i_row) * _Font.Height;
-				pts [3].X = ioldx + GetHexDataPosition(i_seleted_column,(int)fontSize.Width);
+				pts [2].Y = pts[1].Y + (i_selected_row - i_row) * _Font.Height;
+				pts [3].X = ioldx + GetHexDataPosition(i_selected_column,(int)fontSize.Width);
 				pts [3].Y = pts[2].Y;
 				pts [4].X = pts[3].X;
 				pts [4].Y = pts[3].Y + (_Font.Height);
@@ -850,7 +850,7 @@ namespace UIControl
 			}
 			else
 			{
-				pts [1].X = ioldx + GetHexDataPosition(i_seleted_column,(int)fontSize.Width);
+				pts [1].X = ioldx + GetHexDataPosition(i_selected_column,(int)fontSize.Width);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
 				pts [2].Y = pts[1].Y + (_Font.Height);
@@ -882,13 +882,13 @@ namespace UIControl
 			pts [0].X = ioldx + GetHexCharPosition(i_column,(int)fontSize.Width,icharwidth);
 			pts [0].Y = ioldy + (i_row - m_VScrollBarPos) * _Font.Height;
 
-			if(i_seleted_row>i_row)
+			if(i_selected_row>i_row)
 			{
 				pts [1].X = ioldx + GetHexCharPosition(-1,(int)fontSize.Width,icharwidth);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
-				pts [2].Y = pts[1].Y + (i_seleted_row - i_row) * _Font.Height;
-				pts [3].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,icharwidth);
+				pts [2].Y = pts[1].Y + (i_selected_row - i_row) * _Font.Height;
+				pts [3].X = ioldx + GetHexCharPosition(i_selected_column,(int)fontSize.Width,icharwidth);
 				pts [3].Y = pts[2].Y;
 				pts [4].X = pts[3].X;
 				pts [4].Y = pts[3].Y + (_Font.Height);
@@ -901,7 +901,7 @@ namespace UIControl
 			}
 			else
 			{
-				pts [1].X = ioldx + GetHexCharPosition(i_seleted_column,(int)fontSize.Width,icharwidth);
+				pts [1].X = ioldx + GetHexCharPosition(i_selected_column,(int)fontSize.Width,icharwidth);
 				pts [1].Y = pts[0].Y;
 				pts [2].X = pts[1].X;
 				pts [2].Y = pts[1].Y + (_Font.Height);
@@ -1271,7 +1271,7 @@ namespace UIControl
 
 									// A right click also places the cursor first, so the menu actions
 									// insert at the clicked byte.
-									ShowRightMouseMeun(e,pt);
+									ShowRightMouseMenu(e,pt);
 
 									return;
 								}
@@ -1349,7 +1349,7 @@ namespace UIControl
 									m_HexMousePos.bLeftPos = (itemp==0);
 									m_HexMousePos.bRightPos = (itemp==1);
 
-									ShowRightMouseMeun(e,pt);
+									ShowRightMouseMenu(e,pt);
 							
 									return;
 								}
@@ -1478,7 +1478,7 @@ namespace UIControl
 			frm.DialogResult = System.Windows.Forms.DialogResult.OK;
 		}
 
-		private void CANCLE_Click(object obj,EventArgs e)
+		private void CANCEL_Click(object obj,EventArgs e)
 		{
 			System.Windows.Forms.Button bt = (System.Windows.Forms.Button)obj;
 			System.Windows.Forms.Form frm = bt.Parent as System.Windows.Forms.Form;
@@ -1615,7 +1615,7 @@ namespace UIControl
 			bt1.Location = new Point(350,50);
 			bt1.Size = new Size(100,30);
 			bt1.Visible = true;
-			bt1.Click += new EventHandler(CANCLE_Click);
+			bt1.Click += new EventHandler(CANCEL_Click);
 
 			frm.Controls.Add(bt1);
 
@@ -1713,7 +1713,7 @@ namespace UIControl
 
 				// File bytes are read as ANSI text (a byte a char, a GB2312 pair one character) and
 				// then encoded with the current DataType, so in Unicode mode a single byte takes two.
-				string sstr = ConvertByteToStirng(byte_data,UIControl.HexEdit.EncodingType.ANSI);
+				string sstr = ConvertByteToString(byte_data,UIControl.HexEdit.EncodingType.ANSI);
 
 				byte[] byte_converted = ConvertStringToByte(sstr,m_HexEdit.DataType);
 
@@ -1853,7 +1853,7 @@ namespace UIControl
 				{
 					if(cBuf[nPos1] > 0xff)
 					{
-						// GB2312, which ConvertByteToStirng reads back. A character it lacks
+						// GB2312, which ConvertByteToString reads back. A character it lacks
 						// becomes '?'.
 						byte[] bc = ConvertChineseToByte(cBuf[nPos1],dt);
 						bc.CopyTo(bt,nPos2);
@@ -1875,7 +1875,7 @@ namespace UIControl
 			return null;
 		}
 
-		private string ConvertByteToStirng(byte[] bData,HexEdit.EncodingType dt)
+		private string ConvertByteToString(byte[] bData,HexEdit.EncodingType dt)
 		{
 			if(dt == UIControl.HexEdit.EncodingType.ANSI)
 			{
@@ -2457,7 +2457,7 @@ namespace UIControl
 		/// <summary>
 		/// show right mouse menu
 		/// </summary>
-		private void ShowRightMouseMeun(MouseEventArgs e,Point pt)
+		private void ShowRightMouseMenu(MouseEventArgs e,Point pt)
 		{
 			if((e.Button == MouseButtons.Right) 
 				&& m_HexEdit.IsSupportMenu)
@@ -2743,7 +2743,7 @@ namespace UIControl
 			if(m_HexEditData != null)
 			{
 				m_HexEditDataBytes = null;
-				m_HexEditData = ConvertByteToStirng(bt,m_HexEdit.DataType);
+				m_HexEditData = ConvertByteToString(bt,m_HexEdit.DataType);
 			}
 			else
 				m_HexEditDataBytes = bt;
